@@ -1,5 +1,5 @@
 using Welvarix.FrameBase.Core;
-using Castle.Core.Interceptor;
+using Castle.DynamicProxy;
 using Welvarix.FrameBase.Utility;
 
 namespace Welvarix.FrameBase.Security

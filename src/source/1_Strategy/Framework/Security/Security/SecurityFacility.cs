@@ -7,6 +7,8 @@ using Castle.MicroKernel.ModelBuilder;
 using System.Collections;
 using System.Reflection;
 using Castle.MicroKernel;
+using Castle.MicroKernel.Registration;
+using System.Linq;
 using Welvarix.FrameBase.Exception;
 using Welvarix.FrameBase.Core;
 
@@ -31,7 +33,7 @@ namespace Welvarix.FrameBase.Security
         protected override void Init()
         {
             if (!Kernel.HasComponent("security.metainfostore"))
-                Kernel.AddComponent("security.metainfostore", typeof(SecurityMetaInfoStore));
+                Kernel.Register(Component.For<SecurityMetaInfoStore>().Named("security.metainfostore"));
 
             Kernel.ComponentModelBuilder.AddContributor(new SecurityComponentInspector());
         }
@@ -68,7 +70,7 @@ namespace Welvarix.FrameBase.Security
         {
             if (m_metaStore == null)
             {
-                m_metaStore = (SecurityMetaInfoStore)kernel[typeof(SecurityMetaInfoStore)];
+                m_metaStore = (SecurityMetaInfoStore)kernel.Resolve(typeof(SecurityMetaInfoStore));
             }
 
             if (IsMarkedWithSecure(model.Configuration))
@@ -106,7 +108,7 @@ namespace Welvarix.FrameBase.Security
 
         private void Validate(ComponentModel model, SecurityMetaInfoStore store)
         {
-            if (model.Service == null || model.Service.IsInterface)
+            if (model.Services.FirstOrDefault() == null || model.Services.First().IsInterface)
             {
                 return;
             }
@@ -166,7 +168,7 @@ namespace Welvarix.FrameBase.Security
             if (meta == null)
                 return;
 
-            model.Dependencies.Add(new DependencyModel(DependencyType.Service, null, typeof(SecurityInterceptor), false));
+            model.Dependencies.Add(new DependencyModel(null, typeof(SecurityInterceptor), false));
             model.Interceptors.AddFirst(new InterceptorReference(typeof(SecurityInterceptor)));
         }
 

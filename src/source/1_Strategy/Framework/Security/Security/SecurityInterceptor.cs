@@ -2,6 +2,8 @@ using System;
 using System.Reflection;
 using Castle.MicroKernel;
 using Castle.Core.Interceptor;
+using Castle.DynamicProxy;
+using Castle.Core;
 using System.Text;
 using Welvarix.FrameBase.Exception;
 using Welvarix.FrameBase.Core;
@@ -64,7 +66,7 @@ namespace Welvarix.FrameBase.Security
 
             SecurityAttribute toUse = m_MetaInfo.GetSecurityAttributeFor(method);
 
-            ISecurityManager iSecurityManager = (ISecurityManager)m_Kernel[typeof(ISecurityManager)];
+            ISecurityManager iSecurityManager = (ISecurityManager)m_Kernel.Resolve(typeof(ISecurityManager));
             ISecurity iSecurity = iSecurityManager.CreateSecurity(toUse.SecurityMode);
 
             //	如果未取得安全对象或方法声明为允许，直接放行
