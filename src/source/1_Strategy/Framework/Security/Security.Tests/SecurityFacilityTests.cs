@@ -5,6 +5,8 @@ using Castle.Windsor.Configuration.Interpreters;
 using Welvarix.FrameBase.Core;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Welvarix.FrameBase.Security.Tests
 {
     public class SecurityFacilityTests
