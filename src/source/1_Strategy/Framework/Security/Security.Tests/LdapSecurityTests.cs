@@ -1,6 +1,8 @@
+using System;
 using System.Security.Principal;
 using System.Threading;
 using Welvarix.FrameBase.Core;
+using Welvarix.FrameBase.Exception;
 using Xunit;
 
 namespace Welvarix.FrameBase.Security.Tests
@@ -39,6 +41,8 @@ namespace Welvarix.FrameBase.Security.Tests
         public void ClassWithoutDirectoryEntryIsBlockedWithoutException()
         {
             Assert.Null(ResolveAs("alice", "test.configservice").Checked());
+            IExceptionManager manager = (IExceptionManager)WelvarixContextManager.GetContext().Container.Resolve("exception.exceptionmanager");
+            Assert.Throws<InvalidOperationException>(() => manager.ProcessException(new InvalidOperationException()));
         }
     }
 }

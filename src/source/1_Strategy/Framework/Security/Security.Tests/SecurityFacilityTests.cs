@@ -16,24 +16,17 @@ namespace Welvarix.FrameBase.Security.Tests
             return (ISampleService)WelvarixContextManager.GetContext().Container.Resolve(key);
         }
 
-        [Fact]
-        public void AttributeDeclaredMethodsAreAllowedDeniedOrLeftAlone()
+        [Theory]
+        [InlineData("test.attributeservice")]
+        [InlineData("test.configservice")]
+        public void DeclaredMethodsAreAllowedDeniedOrLeftAlone(string key)
         {
-            ISampleService service = Resolve("test.attributeservice");
+            ISampleService service = Resolve(key);
             Assert.Equal("allowed", service.Allowed());
             Assert.Null(service.Denied());
             Assert.Equal("plain", service.Plain());
         }
 
-        [Fact]
-        public void ConfigDeclaredMethodsAreAllowedDeniedOrLeftAlone()
-        {
-            ISampleService service = Resolve("test.configservice");
-            Assert.Equal("allowed", service.Allowed());
-            Assert.Null(service.Denied());
-            Assert.Equal("plain", service.Plain());
-        }
-    
         [Fact]
         public void TwoSecuredComponentsKeepTheirOwnRules()
         {
