@@ -10,6 +10,11 @@ namespace Welvarix.FrameBase.Security.Example
     /// </summary>
     public static class Program
     {
+        /// <summary>
+        /// 入口：唯一参数为行为者名称
+        /// </summary>
+        /// <param name="args">命令行参数</param>
+        /// <returns></returns>
         public static int Main(string[] args)
         {
             if (args.Length != 1)
