@@ -94,7 +94,10 @@ namespace Welvarix.FrameBase.Security
 		/// <returns>The <see cref="SecurityAttribute"/> that belongs to the method.</returns>
 		public SecurityAttribute GetSecurityAttributeFor(MethodInfo methodInfo)
 		{
-			return m_Method2Att[methodInfo];
+            lock (m_Locker)
+            {
+                return m_Method2Att[methodInfo];
+            }
 		}
 
         private bool IsGenericMethodSecurity(MethodInfo info)
