@@ -13,7 +13,7 @@ namespace Welvarix.FrameBase.Security
 	/// </summary>
     public class SecurityMetaInfoStore : MarshalByRefObject
 	{
-		static readonly String SecurityStateAtt = ("SecurityState");
+		static readonly String SecurityStateAtt = "SecurityState";
 
 		readonly IDictionary m_Type2MetaInfo = new HybridDictionary();
 
@@ -79,7 +79,7 @@ namespace Welvarix.FrameBase.Security
 
 			foreach(MethodInfo method in methods)
 			{
-				SecurityState securityState = ObjSecurityState(implementation, method, config.Attributes[SecurityStateAtt]);
+				SecurityState securityState = ObtainSecurityState(implementation, method, config.Attributes[SecurityStateAtt]);
                 metaInfo.Add(method, new SecurityAttribute(securityState));
 			}
 
@@ -98,7 +98,7 @@ namespace Welvarix.FrameBase.Security
 			return m_Type2MetaInfo[implementation] as SecurityMetaInfo;
 		}
 
-		private SecurityState ObjSecurityState(Type implementation, MethodInfo method, String state)
+		private SecurityState ObtainSecurityState(Type implementation, MethodInfo method, String state)
 		{
 			if ( String.IsNullOrEmpty(state) )
 			{
