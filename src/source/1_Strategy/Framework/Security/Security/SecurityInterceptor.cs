@@ -103,7 +103,7 @@ namespace Welvarix.FrameBase.Security
                 }
 
                 //	权限认证
-                SecurityState securityState = iSecurity.CheckSecurity(System.Threading.Thread.CurrentPrincipal.Identity.Name, invocation.TargetType.Name.ToString());
+                SecurityState securityState = iSecurity.CheckSecurity(System.Threading.Thread.CurrentPrincipal.Identity.Name, invocation.TargetType.Name);
 
                 //	如果认证成功，拦截方法，执行原方法
                 if (securityState == SecurityState.Allowed)
@@ -123,9 +123,6 @@ namespace Welvarix.FrameBase.Security
 			{
                 ExceptionManager.IsContinueRouting = false;
                 ExceptionManager.ProcessException(e);
-			}
-			finally
-			{
 			}
 		}//	Intercept End
 
