@@ -101,7 +101,7 @@ namespace Welvarix.FrameBase.Security
         {
             //	LDAP配置文件路径
             string configFile = AppDomain.CurrentDomain.BaseDirectory
-                            + System.IO.Path.DirectorySeparatorChar + "Config\\\\SecurityLdapConfig.xml";
+                            + System.IO.Path.DirectorySeparatorChar + "Config\\SecurityLdapConfig.xml";
 
             //	创建XML文档
             XmlDocument xDoc = new XmlDocument();
